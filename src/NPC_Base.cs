@@ -264,6 +264,10 @@ public class NPC_Base : MonoBehaviour
         currentPlayerScript.StopTalking();
 
         next.onClick.RemoveListener(CloseDialogue);
+        // The choices' listeners go too, so the next visit's BaseDialogue does not add them twice.
+        goodbye.onClick.RemoveListener(Farewell);
+        conversation.onClick.RemoveListener(ChitChat);
+        job.onClick.RemoveListener(Work);
         nxtButton.SetActive(false);
         gdbButton.SetActive(false);
         convoButton.SetActive(false);
