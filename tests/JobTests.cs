@@ -10,6 +10,9 @@ using Xunit;
 
 public class JobTests
 {
+    // A first visit, up to Goodbye, Conversation and Job Request.
+    private static readonly string[] toTheChoices = { "press Fire1", "wait 1", "click Next", "wait 1.5", "click Next", "wait 1" };
+
     // Runs the player's commands one after another and gives the screen line after the last.
     private static string Play(Game game, params string[] commands) => commands.Select(game.Run).ToArray().Last();
 
@@ -100,7 +103,7 @@ public class JobTests
     public void ConversationIsSpokenInThreePartsThenNextCloses()
     {
         Game game = new Game("village");
-        Play(game, "press Fire1", "wait 1", "click Next", "wait 1.5", "click Next", "wait 1");
+        Play(game, toTheChoices);
         Assert.Contains("says \"Sometimes...\" | date", Play(game, "click Conversation", "wait 0.5"));
         Assert.Contains("says \"Sometimes... I dream,\" | date", Play(game, "wait 1"));
         Assert.Contains("says \"Sometimes... I dream, about cheese.\" | buttons Next", Play(game, "wait 1"));
@@ -111,7 +114,7 @@ public class JobTests
     public void JobRequestGetsOneOfItsTwoAnswers()
     {
         Game game = new Game("village");
-        Play(game, "press Fire1", "wait 1", "click Next", "wait 1.5", "click Next", "wait 1");
+        Play(game, toTheChoices);
         string said = Regex.Match(Play(game, "click Job Request", "wait 1.5"), "says \"([^\"]*)\"").Groups[1].Value;
         Assert.Contains(said, new[] { "Oh, er, yes! I think I do have something for you to do!", "Um, I'm sorry but I've got no favours to ask!" });
     }
