@@ -68,8 +68,7 @@ public class Animalese : MonoBehaviour
     public AudioClip z;
 
     /// <summary>
-    /// Shared by every running Render, so a second Speak before the first finishes resets count and
-    /// both coroutines advance the same index.
+    /// Used by the one running Render; Speak stops an earlier Render before it starts a new one.
     /// </summary>
     private int lnth;
     private int count;
@@ -103,10 +102,11 @@ public class Animalese : MonoBehaviour
 
     /// <summary>
     /// Returns at once; the text builds up over later frames. Callers that need to know when it
-    /// ends get no signal from here.
+    /// ends get no signal from here. A line still being shown stops where it is.
     /// </summary>
     public void Speak(string speechString)
     {
+        StopAllCoroutines();
         StartCoroutine(Render(speechString));
     }
 

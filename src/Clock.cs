@@ -27,8 +27,8 @@ public class Clock : MonoBehaviour
     {
         System.DateTime date = System.DateTime.Now;
 
-        // Numbers are not zero-padded, so 5 March 2024 shows as 5/3/2024 and 9:05 shows as 9:5.
+        // Only the minutes are zero-padded, so 5 March 2024 shows as 5/3/2024 and 9:05 as 9:05.
         dateText.text = date.Day + "/" + date.Month + "/" + date.Year;
-        timeText.text = date.Hour + ":" + date.Minute;
+        timeText.text = date.Hour + ":" + date.Minute.ToString("00");
     }
 }

@@ -99,7 +99,8 @@ public class NPC_Base : MonoBehaviour
 
         nxtButton.SetActive(true);
 
-        if(currentEmotion == Emotion.Normal)
+        // Happy and Sad have no lines of their own, so they talk as Normal does.
+        if(currentEmotion != Emotion.Angry)
         {
             if(metOnce == false)
             {

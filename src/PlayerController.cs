@@ -94,6 +94,7 @@ public class PlayerController : MonoBehaviour
         if(talking == false)
         {
             mVertical += Input.GetAxis("Mouse Y") * sensitivity;
+            mVertical = Mathf.Clamp(mVertical, -viewRange, viewRange);
             // Mouse Y is negated because pitching up is a negative X rotation; the applied angle
             // stays within ±80 degrees.
             fpCamera.transform.localEulerAngles = new Vector3(Mathf.Clamp(-mVertical, -viewRange, viewRange), 0, 0);    //Limits camera angle to acceptable levels

@@ -79,6 +79,7 @@ public class PlayerControllerOldTerrain : MonoBehaviour
         if(talking == false)
         {
             mVertical += Input.GetAxis("Mouse Y") * sensitivity;
+            mVertical = Mathf.Clamp(mVertical, -viewRange, viewRange);
             fpCamera.transform.localEulerAngles = new Vector3(Mathf.Clamp(-mVertical, -viewRange, viewRange), 0, 0);    //Limits camera angle to acceptable levels
         
             mHorizontal += Input.GetAxis("Mouse X") * sensitivity;

@@ -36,7 +36,9 @@ public class JobTests
     {
         Game game = new Game("village");
         Assert.Contains("pitch -80", Play(game, "mouse 0 200"));
+        Assert.Contains("pitch -70", Play(game, "mouse 0 -10"));
         Assert.Contains("pitch 80", Play(game, "mouse 0 -400"));
+        Assert.Contains("pitch 70", Play(new Game("terrain"), "mouse 0 -200", "mouse 0 10"));
     }
 
     [Fact]
@@ -100,6 +102,17 @@ public class JobTests
     }
 
     [Fact]
+    public void HappyAndSadVillagersTalkAsNormal()
+    {
+        foreach (NPC_Base.Emotion emotion in new[] { NPC_Base.Emotion.Happy, NPC_Base.Emotion.Sad })
+        {
+            Game game = new Game("village");
+            GameObject.Find("Villager").GetComponent<NPC_Base>().currentEmotion = emotion;
+            Assert.Contains("says \"Hi... Have we met? I'm Bea!\" | buttons Next |", Play(game, "press Fire1", "wait 1"));
+        }
+    }
+
+    [Fact]
     public void ConversationIsSpokenInThreePartsThenNextCloses()
     {
         Game game = new Game("village");
@@ -108,6 +121,12 @@ public class JobTests
         Assert.Contains("says \"Sometimes... I dream,\" | date", Play(game, "wait 1"));
         Assert.Contains("says \"Sometimes... I dream, about cheese.\" | buttons Next", Play(game, "wait 1"));
         Assert.Contains("cursor Locked", Play(game, "click Next"));
+
+        // At the default delay each part is still being spoken when the next one starts.
+        game = new Game("village");
+        Play(game, toTheChoices);
+        GameObject.Find("Animalese").GetComponent<Animalese>().speechDelay = 0.3f;
+        Assert.Contains("says \"Sometimes... I dream, about cheese.\" | buttons Next", Play(game, "click Conversation", "wait 6.5"));
     }
 
     [Fact]
@@ -166,7 +185,7 @@ public class JobTests
     [Fact]
     public void ClockShowsTheLocalDateAndTime()
     {
-        string Now() => DateTime.Now.ToString("d/M/yyyy' time 'H:m", System.Globalization.CultureInfo.InvariantCulture);
+        string Now() => DateTime.Now.ToString("d/M/yyyy' time 'H:mm", System.Globalization.CultureInfo.InvariantCulture);
         string before = Now();
         string screen = new Game("village").Screen();
         Assert.True(screen.EndsWith("date " + before) || screen.EndsWith("date " + Now()), screen);

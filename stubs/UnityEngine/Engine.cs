@@ -71,7 +71,10 @@ namespace UnityEngine
         internal bool awoken, started;
 
         /// <summary>Runs the coroutine at once up to its first yield.</summary>
-        public void StartCoroutine(IEnumerator routine) => Host.Resume(routine);
+        public void StartCoroutine(IEnumerator routine) => Host.Resume(routine, this);
+
+        /// <summary>Drops the coroutines that this behaviour started and that are still waiting.</summary>
+        public void StopAllCoroutines() => Host.waiting.RemoveAll(w => w.owner == this);
 
         public static void print(object message) => Console.WriteLine(message);
     }
@@ -89,7 +92,7 @@ namespace UnityEngine
     public static class Host
     {
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        private static readonly List<(IEnumerator routine, double wake)> waiting = new List<(IEnumerator, double)>();
+        internal static readonly List<(IEnumerator routine, double wake, MonoBehaviour owner)> waiting = new List<(IEnumerator, double, MonoBehaviour)>();
         private static double now;
 
         /// <summary>Drops the scene and all engine state, for a new scene.</summary>
@@ -126,20 +129,22 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in active)
                 if (behaviour.gameObject.activeInHierarchy) Call(behaviour, "Update");
 
-            // A coroutine resumed or started here that waits 0 seconds goes on in this same pass.
+            // A coroutine resumed or started here that waits 0 seconds goes on in this same pass. The
+            // scan starts again after each one, as it may have stopped others.
             for (int i = 0; i < waiting.Count; i++)
             {
                 if (waiting[i].wake > now + 1e-6) continue;
-                IEnumerator routine = waiting[i].routine;
-                waiting.RemoveAt(i--);
-                Resume(routine);
+                (IEnumerator routine, double wake, MonoBehaviour owner) = waiting[i];
+                waiting.RemoveAt(i);
+                i = -1;
+                Resume(routine, owner);
             }
             Input.EndFrame();
         }
 
-        internal static void Resume(IEnumerator routine)
+        internal static void Resume(IEnumerator routine, MonoBehaviour owner)
         {
-            if (routine.MoveNext()) waiting.Add((routine, now + ((WaitForSeconds)routine.Current).seconds));
+            if (routine.MoveNext()) waiting.Add((routine, now + ((WaitForSeconds)routine.Current).seconds, owner));
         }
 
         private static void Call(MonoBehaviour behaviour, string method)
