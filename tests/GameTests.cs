@@ -8,7 +8,7 @@ using Xunit;
 // The engine's state is static, so one scene runs at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     // A first visit, up to Goodbye, Conversation and Job Request.
     private static readonly string[] toTheChoices = { "press Fire1", "wait 1", "click Next", "wait 1.5", "click Next", "wait 1" };
