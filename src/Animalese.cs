@@ -130,7 +130,7 @@ public class Animalese : MonoBehaviour
             string charPh = charCurrent.ToString();
             // The wait comes before the first character too, so nothing appears until one delay
             // has passed.
-            yield return new WaitForSeconds(1 * speechDelay);
+            yield return new WaitForSeconds(speechDelay);
 
             // Spaces, punctuation and any other characters get no sound but are still shown and
             // still take one delay step. Uppercase and lowercase share a clip.
