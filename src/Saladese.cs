@@ -99,11 +99,8 @@ public class Saladese : MonoBehaviour
         {
             char charCurrent = spchArray[count];
             string charPh = charCurrent.ToString();
-            // Copies count so each coroutine keeps its own index instead of reading the field
-            // after the loop has moved on.
-            int charNo = count;
 
-            StartCoroutine(PlayPhoneme(charPh, charNo));
+            StartCoroutine(PlayPhoneme(charPh, count));
             count++;
         }
     }
