@@ -189,10 +189,10 @@ public class Animalese : MonoBehaviour
 
     /// <summary>
     /// Each call waits charNo × speechDelay from when it starts; starting one per index at the same
-    /// moment spaces them evenly, e.g. index 4 at 0.3 sounds after 1.2 seconds. textBool false
+    /// moment spaces them evenly, e.g. index 4 at 0.3 sounds after 1.2 seconds. addText false
     /// plays the sound without adding the character.
     /// </summary>
-    private IEnumerator PlayPhoneme(string charPh, int charNo, bool textBool)
+    private IEnumerator PlayPhoneme(string charPh, int charNo, bool addText)
     {
         yield return new WaitForSeconds(charNo * speechDelay);
 
@@ -233,7 +233,7 @@ public class Animalese : MonoBehaviour
         else if (charPh == "y" || charPh == "Y") audioSource.PlayOneShot(y);
         else if (charPh == "z" || charPh == "Z") audioSource.PlayOneShot(z);
 
-        if (textBool == true) displayText.text = displayText.text + charPh;
+        if (addText == true) displayText.text = displayText.text + charPh;
     }
 
 }
